@@ -53,7 +53,8 @@ public class ApiTests : IDisposable
 
         await client.DeleteAsync("/pokemons/4");
         await client.DeleteAsync("/pokemons/3");
-        response = await client.PostAsJsonAsync("/pokemons", bulbasaur);
+        response = await client.PostAsJsonAsync("/pokemons", new PokemonInput("Abra", "Psychic", 5));
+        Assert.Equal(HttpStatusCode.Created, response.StatusCode);
         Assert.Equal("/pokemons/3", response.Headers.Location!.OriginalString);
     }
 

@@ -81,7 +81,7 @@ static List<string> ValidatePokemonInput(PokemonInput input)
         errors.Add("Имя не может быть короче 2 символов");
     if (input.Level <= 0 || input.Level > 100)
         errors.Add("Уровень должен быть от 1 до 100");
-    string[] validTypes = { "Fire", "Water", "Grass", "Electric", "Physic", "Normal", "Flying", "Poison" };
+    string[] validTypes = { "Fire", "Water", "Grass", "Electric", "Psychic", "Normal", "Flying", "Poison" };
     // The type must match a listed name exactly, including case.
     if (!validTypes.Contains(input.Type))
         errors.Add($"Тип должен быть одним из: {string.Join(", ", validTypes)}");
