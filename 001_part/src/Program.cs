@@ -19,15 +19,20 @@ app.MapGet("/hello", () => "Привет, мир API!");
 
 app.MapGet("/pokemons/{id}", (int id) =>
 {
-    var pokemon = pokemons.FirstOrDefault(p => p.Id == id);
-    return pokemon is null ? Results.NotFound() : Results.Ok(pokemon);
+    lock (pokemons)
+    {
+        var pokemon = pokemons.FirstOrDefault(p => p.Id == id);
+        return pokemon is null ? Results.NotFound() : Results.Ok(pokemon);
+    }
 });
 
 app.MapGet("/pokemons/type/{type}", (string type) =>
 {
-    var result = pokemons
-        .Where(p => p.Type.Equals(type, StringComparison.OrdinalIgnoreCase))
-        .ToList();
+    List<Pokemon> result;
+    lock (pokemons)
+        result = pokemons
+            .Where(p => p.Type.Equals(type, StringComparison.OrdinalIgnoreCase))
+            .ToList();
 
     // No matching entries yields 404, not an empty list.
     return result.Count == 0 ? Results.NotFound() : Results.Ok(result);
@@ -41,35 +46,44 @@ app.MapPost("/pokemons", (PokemonInput input) =>
 
     // New id is one above the current highest, or 1 when empty; e.g. ids 1,2,3 give 4, and
     // deleting 3 first makes the next id 3 again.
-    var newId = (pokemons.Count == 0 ? 0 : pokemons.Max(p => p.Id)) + 1;
-    var pokemon = new Pokemon(newId, input.Name, input.Type, input.Level);
-    pokemons.Add(pokemon);
-    return Results.Created($"/pokemons/{newId}", pokemon);
+    lock (pokemons)
+    {
+        var newId = (pokemons.Count == 0 ? 0 : pokemons.Max(p => p.Id)) + 1;
+        var pokemon = new Pokemon(newId, input.Name, input.Type, input.Level);
+        pokemons.Add(pokemon);
+        return Results.Created($"/pokemons/{newId}", pokemon);
+    }
 });
 
 app.MapPut("/pokemons/{id}", (int id, PokemonInput input) =>
 {
-    var existing = pokemons.FirstOrDefault(p => p.Id == id);
-    if (existing is null) return Results.NotFound();
+    lock (pokemons)
+    {
+        var existing = pokemons.FirstOrDefault(p => p.Id == id);
+        if (existing is null) return Results.NotFound();
 
-    // Runs after the lookup, so an unknown id yields 404 even with an invalid body.
-    var errors = ValidatePokemonInput(input);
-    if (errors.Count > 0)
-        return Results.BadRequest(new { Errors = errors });
+        // Runs after the lookup, so an unknown id yields 404 even with an invalid body.
+        var errors = ValidatePokemonInput(input);
+        if (errors.Count > 0)
+            return Results.BadRequest(new { Errors = errors });
 
-    var updated = new Pokemon(id, input.Name, input.Type, input.Level);
-    // Records are immutable, so a new instance replaces the old one at the same position, keeping
-    // list order.
-    pokemons[pokemons.IndexOf(existing)] = updated;
-    return Results.Ok(updated);
+        var updated = new Pokemon(id, input.Name, input.Type, input.Level);
+        // Records are immutable, so a new instance replaces the old one at the same position, keeping
+        // list order.
+        pokemons[pokemons.IndexOf(existing)] = updated;
+        return Results.Ok(updated);
+    }
 });
 
 app.MapDelete("/pokemons/{id}", (int id) =>
 {
-    var pokemon = pokemons.FirstOrDefault(p => p.Id == id);
-    if (pokemon is null) return Results.NotFound();
-    pokemons.Remove(pokemon);
-    return Results.NoContent();
+    lock (pokemons)
+    {
+        var pokemon = pokemons.FirstOrDefault(p => p.Id == id);
+        if (pokemon is null) return Results.NotFound();
+        pokemons.Remove(pokemon);
+        return Results.NoContent();
+    }
 });
 
 app.Run();
